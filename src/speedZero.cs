@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class speedZero : MonoBehaviour {
+
+	public Rigidbody myRigidVehicle;
+	public RCCUIController breakButton;
+	
+	void Update () {
+		if (breakButton.pressing){
+		}
+	}
+	
+	
+}
