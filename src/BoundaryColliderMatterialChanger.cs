@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// Added by truckController to a wall piece the truck hit, or one beside it, so that part of the
+/// boundary shows.
+/// </summary>
+public class BoundaryColliderMatterialChanger : MonoBehaviour {
+	public void b(Material mat) {
+		GetComponent<Renderer> ().material = mat;
+	}
+}
