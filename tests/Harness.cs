@@ -33,6 +33,15 @@ public abstract class Play : IDisposable
         for (int i = 0; i < count; i++) Engine.Frame();
     }
 
+    protected static int Pref(string key) => PlayerPrefs.GetInt(key);
+
+    /// <summary>Loads one of the example's scenes and runs its first frame.</summary>
+    protected static void Open(int buildIndex)
+    {
+        Scenes.Load(buildIndex);
+        Engine.Frame();
+    }
+
     /// <summary>Loads scene buildIndex, built by build (3 and on: 0 to 2 are the example's).</summary>
     protected static void Load(int buildIndex, Action build)
     {

@@ -5,14 +5,7 @@ using Xunit;
 public class HudTests : Play
 {
     static gameManager G => Scenes.gm;
-    static int Pref(string key) => PlayerPrefs.GetInt(key);
     static AdsCallerManager Ads => (AdsCallerManager)Object.FindObjectOfType(typeof(AdsCallerManager));
-
-    static void Level1()
-    {
-        Scenes.Load(2);
-        Engine.Frame();
-    }
 
     /// <summary>A level whose timer runs from the start, with or without the ads service.</summary>
     static void Timed(int buildIndex, bool ads, float seconds)
@@ -31,7 +24,7 @@ public class HudTests : Play
     [Fact]
     public void The_objective_popup_fades_in_slows_the_game_and_OK_restores_it()
     {
-        Level1();
+        Open(2);
         Assert.True(G.objectivePanel.activeSelf);
         Assert.False(Shown("OK") || Shown("Change Camera Button") || GameObject.Find("Gas").GetComponent<Image>().enabled);
         Assert.Equal("Drive The Truck To Pick The Forklift.", G.objectivePanel.transform.GetComponentsInChildren<Text>()[0].text);
@@ -85,7 +78,7 @@ public class HudTests : Play
     [Fact]
     public void Pause_resume_restart_main_menu_and_next_level()
     {
-        Level1();
+        Open(2);
         Ok();
         Scenes.Click("Pause");
         Assert.True(Shown("Pause Panel") && Ads.bannerShown && AudioListener.pause);
@@ -108,7 +101,7 @@ public class HudTests : Play
         Engine.Frame();
         Assert.Equal(1, Application.loadedLevel);
         Assert.True(Scenes.menu.mainMenuPanel.activeSelf);
-        Level1();
+        Open(2);
         Ok();
         Drive();
         Scenes.Click("Next");
@@ -124,20 +117,20 @@ public class HudTests : Play
     [Fact]
     public void Rate_us_opens_the_store_once_when_online_and_hides_the_panel()
     {
-        Level1();
+        Open(2);
         bool online = Application.internetReachability != NetworkReachability.NotReachable;
         Scenes.Click("Rate Us");
         Assert.False(Shown("Rate Us Panel"));
         Assert.Equal(online ? 1 : 0, Pref("rateusclick"));
         Assert.Equal(online, Printed.Contains("OpenURL https://play.google.com/store/apps/details?id=com.example.trucksim"));
-        Level1();
+        Open(2);
         Assert.Equal(!online, Shown("Rate Us Panel"));
     }
 
     [Fact]
     public void The_mini_map_changes_layer_and_the_hits_and_timer_panels_show_and_hide()
     {
-        Level1();
+        Open(2);
         G.showMiniMap();
         Assert.Equal(LayerMask.NameToLayer("Road"), G.miniMap.layer);
         G.hideMiniMap();
@@ -156,7 +149,7 @@ public class HudTests : Play
     [Fact]
     public void The_level_complete_panel_slides_in_and_saves_the_progress()
     {
-        Level1();
+        Open(2);
         Ok();
         Drive();
         Assert.Equal(2, Pref("level"));

@@ -7,8 +7,7 @@ public class LevelTests : Play
     public void Level1_the_truck_reaches_the_forklift(int language)
     {
         PlayerPrefs.SetInt("language", language);
-        Scenes.Load(2);
-        Engine.Frame();
+        Open(2);
         Assert.Equal(language == 1 ? "驾驶货车去拖叉车。" : "Drive The Truck To Pick The Forklift.", Scenes.gm.miniMapObj.text);
         Drive();
         Assert.False(GameObject.Find("Destination"));

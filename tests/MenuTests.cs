@@ -6,13 +6,6 @@ using Xunit;
 public class MenuTests : Play
 {
     static mainMenu M => Scenes.menu;
-    static int Pref(string key) => PlayerPrefs.GetInt(key);
-
-    static void Menu()
-    {
-        Scenes.Load(1);
-        Engine.Frame();
-    }
 
     [Fact]
     public void Splash_loads_the_menu_after_1_2_seconds()
@@ -51,7 +44,7 @@ public class MenuTests : Play
         Environment.SetEnvironmentVariable("LANG", "zh_CN.UTF-8");
         foreach (string key in new[] { "privacypolicy", "handpointer", "Next", "sound", "vibration" }) PlayerPrefs.SetInt(key, 1);
         PlayerPrefs.SetInt("controls", 2);
-        Menu();
+        Open(1);
         Assert.Equal(1, Pref("language"));
         Assert.Same(M.levelSelectionPanelChinese, M.levelSelectionPanel);
         Assert.True(M.levelSelectionPanelChinese.activeSelf);
@@ -66,7 +59,7 @@ public class MenuTests : Play
     [Fact]
     public void Play_options_and_back_navigate_with_the_loading_panel_on_the_level_route_only()
     {
-        Menu();
+        Open(1);
         Frames(200);
         Scenes.Click("Play");
         Assert.True(M.LoadingPanel.activeSelf);
@@ -90,7 +83,7 @@ public class MenuTests : Play
     [Fact]
     public void Options_toggle_sound_and_vibration_and_wrap_the_control_scheme()
     {
-        Menu();
+        Open(1);
         Scenes.Click("Options");
         Scenes.Click("Sound");
         Assert.Equal(1, Pref("sound"));
@@ -114,7 +107,7 @@ public class MenuTests : Play
     [Fact]
     public void Opening_a_level_loads_its_scene()
     {
-        Menu();
+        Open(1);
         Scenes.Click("Play");
         Engine.Frame();
         Scenes.Click("Level 1");
@@ -127,7 +120,7 @@ public class MenuTests : Play
     [Fact]
     public void Exit_asks_first_and_yes_quits()
     {
-        Menu();
+        Open(1);
         Scenes.Click("Exit");
         Assert.True(M.ExitPanel.activeSelf);
         Assert.Equal(1, Pref("LoadAdCallDB"));
@@ -141,7 +134,7 @@ public class MenuTests : Play
     [Fact]
     public void Links_open_or_share_the_pages()
     {
-        Menu();
+        Open(1);
         foreach (string link in new[] { "More", "Share", "Facebook", "Google+", "Twitter", "Privacy Policy" }) Scenes.Click(link);
         const string page = "https://play.google.com/store/apps/details?id=com.example.construction.simulator.forklift";
         Assert.Contains("OpenURL https://play.google.com/store/apps/developer?id=Example%20Studio&hl=en", Printed);
@@ -156,7 +149,7 @@ public class MenuTests : Play
     public void Level_selection_locks_the_levels_past_the_saved_one_slides_the_buttons_in_and_unlocks_all()
     {
         PlayerPrefs.SetInt("level", 3);
-        Menu();
+        Open(1);
         Scenes.Click("Play");
         Frames(2);
         var selection = Scenes.levelSelection;
@@ -178,7 +171,7 @@ public class MenuTests : Play
     [Fact]
     public void A_locked_level_button_opens_nothing()
     {
-        Menu();
+        Open(1);
         Scenes.Click("Play");
         Frames(2);
         Scenes.Click("Level 2");
