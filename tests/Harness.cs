@@ -106,7 +106,9 @@ public abstract class Play : IDisposable
     protected static LifterController Lifter()
     {
         var canvas = GameObject.Find("Canvas") ?? Scenes.UI("Canvas", null);
-        lifter = Scenes.Make("Forklift", null, typeof(Rigidbody)).AddComponent<LifterController>();
+        // Hidden while it is put together: outside a scene load a component wakes as it is added.
+        var body = Scenes.Hidden(Scenes.Make("Forklift", null, typeof(Rigidbody)));
+        lifter = body.AddComponent<LifterController>();
         lifter.fork = Trigger("Fork", lifter.gameObject).transform;
         lifter.forkLeftArm = Scenes.Make("Left Arm", lifter.fork.gameObject).transform;
         lifter.forkRightArm = Scenes.Make("Right Arm", lifter.fork.gameObject).transform;
@@ -126,6 +128,7 @@ public abstract class Play : IDisposable
             Scenes.Button("Fork Up Button", canvas, l.upButtonClick), Scenes.Button("Fork Down Button", canvas, l.downButtonClick),
             Scenes.Button("Expand Button", canvas, l.BtnExpandON_Press), Scenes.Button("Contract Button", canvas, l.BtnInwardON_Press),
         };
+        body.SetActive(true);
         return lifter;
     }
 
