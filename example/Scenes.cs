@@ -231,7 +231,8 @@ public static class Scenes
         for (int i = 0; i < 10; i++)
         {
             var piece = Make("Border" + i, truck.boundary.gameObject, typeof(MeshRenderer), typeof(Collider));
-            piece.tag = "Boundary";
+            // Piece 0 is no wall: the highlight wraps past it.
+            if (i > 0) piece.tag = "Boundary";
             piece.GetComponent<Renderer>().materials = new[] { new Material { name = "wall" } };
         }
         stop = Make("Truck Stop", Make("Stop Area", Make("Destination")), typeof(Collider)).GetComponent<Collider>();
