@@ -43,8 +43,8 @@ public bool levelComplete;
         {
 			GameManager.useTimer = false;
 			RCCButtons.hide();
-			// Progress only moves forward; scene 13, the last level, never writes it, and the saved
-			// value is the scene's build index.
+			// Progress only moves forward; scene 13 never writes it, and the saved value is the
+			// scene's build index.
 			if (levelComplete && Application.loadedLevel != 13) { 
 			if (PlayerPrefs.GetInt ("level") < Application.loadedLevel) {
 				PlayerPrefs.SetInt ("level", Application.loadedLevel);
