@@ -49,6 +49,13 @@ public abstract class Play : IDisposable
         Scenes.Load(buildIndex);
     }
 
+    /// <summary>Loads scene buildIndex, built by build, and runs its first frame.</summary>
+    protected static void Open(int buildIndex, Action build)
+    {
+        Load(buildIndex, build);
+        Engine.Frame();
+    }
+
     /// <summary>Waits for the objective popup's OK, clicks it and waits until it is gone.</summary>
     protected static void Ok()
     {
@@ -69,7 +76,7 @@ public abstract class Play : IDisposable
     protected static T Level<T>(int buildIndex) where T : MonoBehaviour
     {
         T level = null;
-        Load(buildIndex, () =>
+        Open(buildIndex, () =>
         {
             Scenes.Hud();
             Scenes.Truck();
@@ -87,7 +94,6 @@ public abstract class Play : IDisposable
                 if (value != null) field.SetValue(level, value);
             }
         });
-        Engine.Frame();
         return level;
     }
 

@@ -10,7 +10,7 @@ public class HudTests : Play
     /// <summary>A level whose timer runs from the start, with or without the ads service.</summary>
     static void Timed(int buildIndex, bool ads, float seconds)
     {
-        Load(buildIndex, () =>
+        Open(buildIndex, () =>
         {
             Scenes.Hud();
             Scenes.Truck();
@@ -18,7 +18,6 @@ public class HudTests : Play
             G.useTimer = true;
             G.CarBustedtimer = seconds;
         });
-        Engine.Frame();
     }
 
     [Fact]
@@ -166,8 +165,7 @@ public class HudTests : Play
     public void Progress_is_saved_forward_only_on_completion_and_not_after_the_last_level(int buildIndex, bool complete, int saved)
     {
         PlayerPrefs.SetInt("level", 5);
-        Load(buildIndex, Scenes.Hud);
-        Engine.Frame();
+        Open(buildIndex, Scenes.Hud);
         (complete ? Scenes.complete : Scenes.fail).ab();
         Assert.Equal(saved, Pref("level"));
     }

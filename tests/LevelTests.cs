@@ -205,7 +205,7 @@ public class LevelTests : Play
         PlayerPrefs.SetInt("language", language);
         Level11 level = null;
         LifterController first = null;
-        Load(12, () =>
+        Open(12, () =>
         {
             Scenes.Hud();
             Scenes.Truck();
@@ -226,7 +226,6 @@ public class LevelTests : Play
             level.hitsHealthImage = Scenes.Hidden(Scenes.Make("Health"));
             level.destinationPoint1 = Scenes.Hidden(Scenes.Make("Destination 1"));
         });
-        Engine.Frame();
         Assert.Equal(language == 1 ? "把升降机停靠在卡车上。" : "park the lifter on the truck.", Scenes.gm.miniMapObj.text);
         Stay(first, LifterStop());
         Assert.False(first || level.tempTruck.activeSelf);

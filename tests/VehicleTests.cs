@@ -12,20 +12,14 @@ public class VehicleTests : Play
 
     /// <summary>Scene 3 with the HUD and the truck and no level script; without ads the ads
     /// object never wakes, so "checkAds" stays 0.</summary>
-    static void Truck(bool ads = true) => Open(() =>
+    static void Truck(bool ads = true) => Open(3, () =>
     {
         Scenes.Hud();
         Scenes.Truck();
         if (!ads) Scenes.Hidden(GameObject.FindGameObjectWithTag("Ad"));
     });
 
-    static void Forklift() => Open(() => { Scenes.Hud(); Lifter(); });
-
-    static void Open(System.Action build)
-    {
-        Load(3, build);
-        Engine.Frame();
-    }
+    static void Forklift() => Open(3, () => { Scenes.Hud(); Lifter(); });
 
     /// <summary>Drives at speed for a second (so Update samples it and a hit's delay is over), then collides.</summary>
     static void Hit(float speed = 6, GameObject with = null)
@@ -156,7 +150,7 @@ public class VehicleTests : Play
     public void Forklift_fork_buttons_move_the_forks_at_the_physics_rate()
     {
         // A forklift driven by buttons has no joystick: Update lets go of the forks for an idle one.
-        Open(() => { Scenes.Hud(); Lifter().joystick = null; });
+        Open(3, () => { Scenes.Hud(); Lifter().joystick = null; });
         Scenes.Click("Fork Down Button");
         Frames(60);
         Assert.Equal(1, Height, 3);
@@ -203,7 +197,7 @@ public class VehicleTests : Play
     [Fact]
     public void Road_block_pushed_by_the_fork_to_its_stop_reports_its_side_and_truck_triggers_pick_the_stop()
     {
-        Open(() => { Scenes.Hud(); Scenes.Truck(); Lifter(); });
+        Open(3, () => { Scenes.Hud(); Scenes.Truck(); Lifter(); });
         var handler = Scenes.Make("Block Trigger", null, typeof(Collider)).AddComponent<RoadBlockhandler>();
         handler.block = Scenes.Make("Block");
         handler.stop = Scenes.Make("Block Stop");
