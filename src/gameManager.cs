@@ -266,8 +266,9 @@ public class gameManager : MonoBehaviour
                     Analytics.CustomEvent("LevelFailedScreen");
                     lvlFail.ab();
                 }
-                // Clamped to zero. The text keeps the last value it was given.
+                // Clamped to zero, and the text shows it.
                 CarBustedtimer = 0;
+                timerText.text = "00:00:00";
             }
         }
 	}

@@ -51,12 +51,14 @@ public class HudTests : Play
         Assert.True(G.timerPulsing.enabled);
         Scenes.Until(() => Shown("Extra Time Dialogue"));
         Assert.False(G.levelFailed);
+        Assert.Equal("00:00:00", G.timerText.text);
         Scenes.Click("Extra Time Yes");
         Frames(2);
         Assert.False(Shown("Extra Time Dialogue"));
         Assert.InRange(G.CarBustedtimer, 29.9f, 30);
         Scenes.Until(() => G.levelFailed);
         Assert.True(Scenes.fail.isPanelDisplayed);
+        Assert.Equal("00:00:00", G.timerText.text);
         Assert.False(Shown("Extra Time Dialogue"));
     }
 
