@@ -116,7 +116,7 @@ public class Level5 : MonoBehaviour {
                 ltController.stepDone = false;
                 stepsDone++;
                 tController.removeRoadBlockDetector();
-                // The side the blocks were cleared from decides which set is removed: side 1
+                // The side of the block the fork took decides which set is removed: side 1
                 // destroys side 2's blocks and the reverse; any other number destroys neither.
                 if (ltController.roadBlockSideNo == 1)
                 {     

@@ -31,6 +31,7 @@ public class RoadBlockhandler : MonoBehaviour {
 				// Continuous detection keeps the heavy block from passing through thin colliders
 				// while it is pushed.
 				rgbody.collisionDetectionMode = CollisionDetectionMode.ContinuousDynamic;
+				ltController.roadBlockSideNo = sideNo;
 				ltController.stepDone = true;
 				stop.SetActive (true);
 				rightglower.SetActive (false);

@@ -133,6 +133,7 @@ public class LevelTests : Play
         Engine.Frame();
         Lift(block);
         Assert.False(level.forkCamera.activeSelf);
+        Assert.True(level.roadBlocksSide2[0] == null && level.roadBlocksSide1[0] != null);
         Assert.InRange(Scenes.gm.CarBustedtimer, 59, 59.99f);
         block.SendMessage("OnTriggerEnter", Trigger("RoadBlockStop"));
         Frames(2);
