@@ -7,6 +7,7 @@ public class speedZero : MonoBehaviour {
 	
 	void Update () {
 		if (breakButton.pressing){
+			myRigidVehicle.velocity = Vector3.zero;
 		}
 	}
 	

@@ -200,8 +200,11 @@ public class SceneryTests : Play
         RCCButtons.hide();
         Assert.All(images, i => Assert.False(i.enabled));
         Assert.All(images, i => Assert.True(i.GetComponent<Button>().enabled));
-        // speedZero only reads the pressing: the speed stays.
-        (brake.breakButton.pressing, brake.myRigidVehicle.velocity) = (true, new Vector3(0, 0, 5));
+        // A held brake stops the vehicle; a released one leaves its speed.
+        (brake.breakButton.pressing, brake.myRigidVehicle.velocity) = (true, new Vector3(0, 0, 12));
+        Frames(1);
+        Assert.Equal(Vector3.zero, brake.myRigidVehicle.velocity);
+        (brake.breakButton.pressing, brake.myRigidVehicle.velocity) = (false, new Vector3(0, 0, 5));
         Frames(1);
         Assert.Equal(5, brake.myRigidVehicle.velocity.z);
         RCCButtons.show();
