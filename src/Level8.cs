@@ -95,9 +95,9 @@ public class Level8 : MonoBehaviour
                 stepsDone++;
                 cementPallet.SetActive(false);
                 tempCementPallet.SetActive(true);
-                // The swap happens while stepDone may already be set, so step 4 can advance on the
-                // same flag.
                 ltController.forkCanMove = true;
+                // As at step 7, a placement event from before the swap does not skip the second pick.
+                ltController.stepDone = false;
             }
         }
         else if (stepsDone == 4)

@@ -168,9 +168,15 @@ public class LevelTests : Play
     {
         var level = Open<Level8>(language, "Pick Three Pallets From WareHouse, and Place Them Over the Truck.", "从仓库中拿出三个托盘,并将他们放到卡车上。");
         Scenes.Hidden(level.LifterStop);
-        Carry(1);
+        var cement = Pallet();
+        Lift(cement);
+        // A second touch of the fork passes step 2, so the placement's flag is set before the swap.
+        Pick(cement);
+        Place(cement);
         Assert.True(level.cementPallet.activeSelf);
         level.forkPalletTrigger.position = new Vector3(9, 0, 0);
+        Frames(2);
+        Assert.Equal(4, level.stepsDone);
         Carry(2);
         Assert.False(level.cementPallet.activeSelf || level.gravelPallet.activeSelf || level.gravelPallet2.activeSelf);
         Assert.True(level.LifterStop.activeSelf);
