@@ -126,14 +126,15 @@ public class LifterController : MonoBehaviour {
 					controlsText.text = "CONTRACT";
 				}
 			} else {
+				// Only a push of the joystick is let go, so the fork buttons' flags stay.
 				if (forksoundRunning) {
 					forkSound.Stop ();
 					forksoundRunning = false;
+					downButtonClicked = false;
+					upButtonClicked = false;
+					ExpandBool = false;
+					InwardBool 	= false;
 				}
-				downButtonClicked = false;
-				upButtonClicked = false;
-				ExpandBool = false;
-				InwardBool 	= false;
 				if (controlsText) {
 					controlsText.text = string.Empty;
 				}

@@ -149,8 +149,8 @@ public class VehicleTests : Play
     [Fact]
     public void Forklift_fork_buttons_move_the_forks_at_the_physics_rate()
     {
-        // A forklift driven by buttons has no joystick: Update lets go of the forks for an idle one.
-        Open(3, () => { Scenes.Hud(); Lifter().joystick = null; });
+        // The joystick is there and left centred.
+        Forklift();
         Scenes.Click("Fork Down Button");
         Frames(60);
         Assert.Equal(1, Height, 3);
