@@ -143,8 +143,6 @@ public class gameManager : MonoBehaviour
         segmentation.Add("level_num", (scene - 1));
         Analytics.CustomEvent(scenename, segmentation);
 
-        Analytics.CustomEvent("LevelFailedScreen");
-
         // Stops the activity indicator that Load started before this scene was requested.
         Handheld.StopActivityIndicator();
     }

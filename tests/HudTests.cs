@@ -28,6 +28,7 @@ public class HudTests : Play
         Assert.False(Shown("OK") || Shown("Change Camera Button") || GameObject.Find("Gas").GetComponent<Image>().enabled);
         Assert.Equal("Drive The Truck To Pick The Forklift.", G.objectivePanel.transform.GetComponentsInChildren<Text>()[0].text);
         Assert.Contains("Analytics level_start1 level_num=1", Printed);
+        Assert.DoesNotContain("LevelFailedScreen", Printed);
         Assert.True(AudioListener.pause);
         Frames(15);
         Assert.False(AudioListener.pause);
