@@ -19,15 +19,15 @@ public class WareHouseCameraChanger : MonoBehaviour {
 	{
 		if (col.gameObject.tag == "Player") 
 		{
-			// The materials property returns a copy, so the array is edited and assigned back;
-			// obj1 needs at least two material slots.
-			Material[] mat = obj1.GetComponent<MeshRenderer> ().materials;
+			// The sharedMaterials property returns a copy, so the array is edited and assigned back;
+			// obj1 needs at least two material slots. Reading materials would copy the materials too.
+			Material[] mat = obj1.GetComponent<MeshRenderer> ().sharedMaterials;
 			mat [0] = mat1;
 			mat [1] = mat2;
-			obj1.GetComponent<MeshRenderer> ().materials = mat;
-			Material[] mat7 = obj2.GetComponent<MeshRenderer> ().materials;
+			obj1.GetComponent<MeshRenderer> ().sharedMaterials = mat;
+			Material[] mat7 = obj2.GetComponent<MeshRenderer> ().sharedMaterials;
 			mat7 [0] = mat3;
-			obj2.GetComponent<MeshRenderer> ().materials = mat7;
+			obj2.GetComponent<MeshRenderer> ().sharedMaterials = mat7;
 		}
 	}
 
@@ -36,13 +36,13 @@ public class WareHouseCameraChanger : MonoBehaviour {
 		// Restores the real materials, undoing the swap made on entry.
 		if (col.gameObject.tag == "Player") 
 		{
-			Material[] mat = obj1.GetComponent<MeshRenderer> ().materials;
+			Material[] mat = obj1.GetComponent<MeshRenderer> ().sharedMaterials;
 			mat [0] = mat1real;
 			mat [1] = mat2real;
-			obj1.GetComponent<MeshRenderer> ().materials = mat;
-			Material[] mat7 = obj2.GetComponent<MeshRenderer> ().materials;
+			obj1.GetComponent<MeshRenderer> ().sharedMaterials = mat;
+			Material[] mat7 = obj2.GetComponent<MeshRenderer> ().sharedMaterials;
 			mat7 [0] = mat3real;
-			obj2.GetComponent<MeshRenderer> ().materials = mat7;
+			obj2.GetComponent<MeshRenderer> ().sharedMaterials = mat7;
 		}
 	}
 }

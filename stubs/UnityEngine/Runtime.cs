@@ -159,6 +159,9 @@ namespace UnityEngine
             get => (Material[])shared.Clone();
             set => shared = (Material[])value.Clone();
         }
+
+        /// <summary>As materials: this stand-in copies no material on a read of either.</summary>
+        public Material[] sharedMaterials { get => materials; set => materials = value; }
     }
 
     public class MeshRenderer : Renderer { }
