@@ -68,11 +68,11 @@ public bool levelComplete;
 
         // InvokeRepeating runs at most once per frame, so the slide's speed follows the frame
         // rate.
-        InvokeRepeating("a", 0.0f, 0.0002f);
+        InvokeRepeating("slidePanel", 0.0f, 0.0002f);
 
     }
 
-    void a()
+    void slidePanel()
     {
         Vector2 left = new Vector2((float)num, -30);
         trans.offsetMin = left;

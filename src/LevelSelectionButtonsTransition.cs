@@ -63,10 +63,10 @@ public class LevelSelectionButtonsTransition : MonoBehaviour {
 			buttons[currentUnlockedButton].GetComponent<AudioSource>().Play();
 			}
 			currButton = buttons[currentUnlockedButton];
-			InvokeRepeating("a",0.0f,0.001f);
+			InvokeRepeating("slideButton",0.0f,0.001f);
 			}
 	}
-	void a()
+	void slideButton()
 	{
 	  Vector2 val = new Vector2((float)num,0);
                currButton.offsetMin = val;

@@ -28,11 +28,11 @@ public class openShutter : MonoBehaviour {
 					obj.SetActive (false);
 				}
 				audio.Play ();
-				InvokeRepeating ("a",0f,0.05f);				
+				InvokeRepeating ("openDoorStep",0f,0.05f);				
 			}
 		}			
 	}
-	void a(){		
+	void openDoorStep(){		
 		currentStep += 1;
 		door.localScale -= new Vector3 (0f,addValue,0f);				
 		if (currentStep >= steps) {
