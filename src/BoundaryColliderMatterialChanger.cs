@@ -5,7 +5,7 @@ using UnityEngine;
 /// boundary shows.
 /// </summary>
 public class BoundaryColliderMatterialChanger : MonoBehaviour {
-	public void b(Material mat) {
+	public void changeMaterial(Material mat) {
 		GetComponent<Renderer> ().material = mat;
 	}
 }

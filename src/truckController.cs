@@ -231,7 +231,7 @@ if (healthOn == false) {
 				// Each wall piece gets the material changer only once.
 				if (gm.GetComponent<BoundaryColliderMatterialChanger> () == null) 
 				{
-					gm.AddComponent<BoundaryColliderMatterialChanger> ().b (boundaryMatterial);
+					gm.AddComponent<BoundaryColliderMatterialChanger> ().changeMaterial (boundaryMatterial);
 				}
 			}
 
