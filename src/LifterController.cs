@@ -24,7 +24,7 @@ public class LifterController : MonoBehaviour {
 	public Rigidbody rgbody;
 	public Text controlsText;
 	public int roadBlockSideNo = 100;
-	private int x;
+	private int armSpreadSteps;
 	public int palletcounter;
 	// Use this for initialization
 	
@@ -176,11 +176,11 @@ public class LifterController : MonoBehaviour {
 					}
 				}
 			}else if(ExpandBool){
-				// x counts spread steps between -33 and 5. Each step moves both arms 0.00008 apart
+				// armSpreadSteps stays between -33 and 5. Each step moves both arms 0.00008 apart
 				// or together, so the full range is 38 steps, about 0.003 per arm.
-				x = x+1;
-				if(x > 5){
-										x =5 ;
+				armSpreadSteps = armSpreadSteps+1;
+				if(armSpreadSteps > 5){
+										armSpreadSteps =5 ;
 					ExpandBool = false;
 					if(forksoundRunning){
 						forkSound.Stop();	
@@ -193,9 +193,9 @@ public class LifterController : MonoBehaviour {
 
 				
 			}else if(InwardBool){
-				x = x-1;
-				if(x < -33){
-					x = -33;
+				armSpreadSteps = armSpreadSteps-1;
+				if(armSpreadSteps < -33){
+					armSpreadSteps = -33;
 					InwardBool = false;
 					if(forksoundRunning){
 						forkSound.Stop();	
