@@ -21,13 +21,13 @@ public class WareHouseCameraChanger : MonoBehaviour {
 		{
 			// The sharedMaterials property returns a copy, so the array is edited and assigned back;
 			// obj1 needs at least two material slots. Reading materials would copy the materials too.
-			Material[] mat = obj1.GetComponent<MeshRenderer> ().sharedMaterials;
-			mat [0] = mat1;
-			mat [1] = mat2;
-			obj1.GetComponent<MeshRenderer> ().sharedMaterials = mat;
-			Material[] mat7 = obj2.GetComponent<MeshRenderer> ().sharedMaterials;
-			mat7 [0] = mat3;
-			obj2.GetComponent<MeshRenderer> ().sharedMaterials = mat7;
+			Material[] obj1Materials = obj1.GetComponent<MeshRenderer> ().sharedMaterials;
+			obj1Materials [0] = mat1;
+			obj1Materials [1] = mat2;
+			obj1.GetComponent<MeshRenderer> ().sharedMaterials = obj1Materials;
+			Material[] obj2Materials = obj2.GetComponent<MeshRenderer> ().sharedMaterials;
+			obj2Materials [0] = mat3;
+			obj2.GetComponent<MeshRenderer> ().sharedMaterials = obj2Materials;
 		}
 	}
 
@@ -36,13 +36,13 @@ public class WareHouseCameraChanger : MonoBehaviour {
 		// Restores the real materials, undoing the swap made on entry.
 		if (col.gameObject.tag == "Player") 
 		{
-			Material[] mat = obj1.GetComponent<MeshRenderer> ().sharedMaterials;
-			mat [0] = mat1real;
-			mat [1] = mat2real;
-			obj1.GetComponent<MeshRenderer> ().sharedMaterials = mat;
-			Material[] mat7 = obj2.GetComponent<MeshRenderer> ().sharedMaterials;
-			mat7 [0] = mat3real;
-			obj2.GetComponent<MeshRenderer> ().sharedMaterials = mat7;
+			Material[] obj1Materials = obj1.GetComponent<MeshRenderer> ().sharedMaterials;
+			obj1Materials [0] = mat1real;
+			obj1Materials [1] = mat2real;
+			obj1.GetComponent<MeshRenderer> ().sharedMaterials = obj1Materials;
+			Material[] obj2Materials = obj2.GetComponent<MeshRenderer> ().sharedMaterials;
+			obj2Materials [0] = mat3real;
+			obj2.GetComponent<MeshRenderer> ().sharedMaterials = obj2Materials;
 		}
 	}
 }
