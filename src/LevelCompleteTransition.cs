@@ -74,20 +74,16 @@ public bool levelComplete;
 
     void slidePanel()
     {
-        Vector2 left = new Vector2((float)num, -30);
-        trans.offsetMin = left;
-          left = new Vector2((float)num, 30);
-        trans.offsetMax = left;
+        trans.offsetMin = new Vector2(num, -30);
+        trans.offsetMax = new Vector2(num, 30);
         num -= 12;
         // Once num is below zero, the panel is snapped to a 30-unit inset and num is reset to
         // 1031.
         if (num <= -1)
         {
             CancelInvoke();
-            left = new Vector2(-30, -30);
-            trans.offsetMin = left;
-            left = new Vector2(30, 30);
-            trans.offsetMax = left;
+            trans.offsetMin = new Vector2(-30, -30);
+            trans.offsetMax = new Vector2(30, 30);
             num = 1031;
             isPanelDisplayed = false;
         }

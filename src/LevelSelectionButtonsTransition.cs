@@ -68,10 +68,8 @@ public class LevelSelectionButtonsTransition : MonoBehaviour {
 	}
 	void slideButton()
 	{
-	  Vector2 val = new Vector2((float)num,0);
-               currButton.offsetMin = val;
-               val = new Vector2((float)num, 0);
-               currButton.offsetMax = val;
+               currButton.offsetMin = new Vector2(num, 0);
+               currButton.offsetMax = new Vector2(num, 0);
 			    num-=30;
 				if( num <= -1)
 				{

@@ -17,7 +17,7 @@ public class openShutter : MonoBehaviour {
 		// Any steps value set in the Inspector is replaced here.
 		steps = 95; 
 		currentHeight = door.localScale.y;
-		addValue = (currentHeight - minHeight) / (steps * 1f);
+		addValue = (currentHeight - minHeight) / steps;
 	}
 	void OnTriggerEnter(Collider col){
 		if (col.tag == "Player") {

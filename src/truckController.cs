@@ -189,10 +189,8 @@ if (healthOn == false) {
 
 		if(col.gameObject.CompareTag("Boundary"))
 		{
-			string name = col.gameObject.name;
 			// Wall names must hold an integer from character 6 on, or int.Parse throws.
-			string temp = name.Substring (6);
-			int num = int.Parse (temp);
+			int num = int.Parse (col.gameObject.name.Substring (6));
 			GameObject[] objs = new GameObject[5];
 			// Neighbours wrap and skip index 0; with size 10 and num 9 the set is 7, 8, 9, 1, 2.
 			if (num == boundary.size - 1) {
